@@ -1,0 +1,2 @@
+// Stand-in for the store's tween library: src/ only names its namespace.
+namespace DG.Tweening { }
