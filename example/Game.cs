@@ -211,6 +211,7 @@ public static class Game
 		player.NoKey = Add<Text>(Make("NoKey"), false);
 		player.mainDoor = Make("maindoor", 0, -12);
 		Add<Animator>(player.mainDoor, false);
+		game.Player.transform.position = intro.transform.position;
 	}
 
 	static GameObject Item(string name, string tag, GameObject hand)

@@ -75,7 +75,7 @@ public class GameTests
 
 	[Theory]
 	[InlineData(0, 0)]
-	[InlineData(3, 3)]
+	[InlineData(1, 1)]
 	[InlineData(5, 0)]
 	public void GameStartShowsTheObjectiveOnDayZeroAndTheDayScreenAfter(int day, int shownDay)
 	{
