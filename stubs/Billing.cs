@@ -8,7 +8,8 @@ public static class Billing
 	public static HashSet<string> paid = new();
 	public static bool IsPaid(string product)
 	{
-		Console.WriteLine("store: " + product + (paid.Contains(product) ? " paid" : " unpaid"));
-		return paid.Contains(product);
+		bool answer = paid.Contains(product);
+		Console.WriteLine("store: " + product + (answer ? " paid" : " unpaid"));
+		return answer;
 	}
 }
