@@ -60,6 +60,11 @@ public class PlayerControlls : MonoBehaviour
                 Hand1.SetActive(false);
             }
         }
+        else
+        {
+            Hand.SetActive(false);
+            Hand1.SetActive(false);
+        }
     
 
     }

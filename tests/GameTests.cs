@@ -148,6 +148,9 @@ public class GameTests
 	{
 		Play();
 		Game.Run("look obj");
+		Game.Run("look wp2");
+		Assert.False(Shown("Hand"));
+		Game.Run("look obj");
 		Game.Run("tap Hand");
 		Assert.True(Shown("item"));
 		Assert.False(Shown("obj"));
