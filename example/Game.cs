@@ -180,7 +180,7 @@ public static class Game
 		enemy.hitaudio = Sound("hitaudio", false);
 		enemy.bloodspalsh = Add<Image>(Make("blood"), false);
 		enemy.EndCam = Show("EndCam", false);
-		enemy.EndCam.AddComponent<Camera>();
+		enemy.EndCam.AddComponent<Camera>().fieldOfView = 90;
 		enemy.EndCam.AddComponent<camlerp>();
 
 		player.doors = new[] { Zone("door1", 5, 5, "door1"), Zone("door2", -5, -6, "door2"), Zone("door3", 25, 30, "door3") };

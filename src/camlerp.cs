@@ -11,8 +11,7 @@ public class camlerp : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Both ends are fixed, so frame time sets the value: at 60 fps this gives about 86.7.
-        GetComponent<Camera>().fieldOfView = Mathf.Lerp(90, 50,
+        GetComponent<Camera>().fieldOfView = Mathf.Lerp(GetComponent<Camera>().fieldOfView, 50,
             Time.deltaTime * 5);
     }
 }

@@ -246,5 +246,7 @@ public class GameTests
 		Game.named["EndCam"].SetActive(true);
 		Engine.Frame();
 		Assert.Equal(90 - 40 * 5 / 60f, Game.named["EndCam"].GetComponent<Camera>().fieldOfView, 3);
+		Game.Run("wait 2");
+		Assert.Equal(50, Game.named["EndCam"].GetComponent<Camera>().fieldOfView, 1);
 	}
 }
