@@ -65,7 +65,7 @@ public class AIController : MonoBehaviour
 	/// Returns the next child of parrentPath and wraps to the first after the last, e.g. with 3
 	/// children the index runs 0, 1, 2, 0. parrentPath needs at least one child.
 	/// </summary>
-	private Vector3 GetPlayerDistance() {
+	private Vector3 GetNextWaypoint() {
 		if (currentIndex >= (this.parrentPath.childCount - 1))
 		{
 			this.currentIndex = -1;
@@ -87,7 +87,7 @@ public class AIController : MonoBehaviour
 			case AIController.State.Idle:
 
             if (agent && agent.enabled){
-				agent.SetDestination (this.GetPlayerDistance ());
+				agent.SetDestination (this.GetNextWaypoint ());
 					this.state = AIController.State.Walk;
 				}
 
