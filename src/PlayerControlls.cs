@@ -89,9 +89,8 @@ public class PlayerControlls : MonoBehaviour
         if(coll.gameObject.tag.Contains("door"))
         {
             string doorName = coll.gameObject.tag;
-            string a = doorName.Substring(doorName.Length - 1);
-            int doorinsex = int.Parse(a);
-            doorsBtn[doorinsex - 1].SetActive(true);
+            int doorIndex = int.Parse(doorName.Substring(doorName.Length - 1));
+            doorsBtn[doorIndex - 1].SetActive(true);
         }
     }
     void OnTriggerExit(Collider coll)
